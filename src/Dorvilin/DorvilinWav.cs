@@ -497,7 +497,7 @@ namespace Dorvilin
             {
                 index++;
                 binReader.BaseStream.Seek(index, SeekOrigin.Begin);
-                binReader.Read(bValue, 0, l);
+                if (binReader.Read(bValue, 0, l) < l) throw new EndOfStreamException();
                 s = GetStringFromStream(ref bValue, 0, l);
             }
 
