@@ -54,7 +54,7 @@ namespace Dorvilin
             double fDiv=Math.Abs(fdiv);
             double a=Math.Floor(fRetNum/fDiv);
 
-            return (fValue<0)?a*fDiv-fRetNum:fRetNum-a*fDiv;
+            return (fValue<0)?Math.Ceiling(fRetNum/fDiv)*fDiv-fRetNum:fRetNum-a*fDiv;
         }
 
         /// <summary>
@@ -109,8 +109,8 @@ namespace Dorvilin
             double fTage=datum.ToOADate();
             double mondRest;
 
-            // Days since the reference new moon, reduced to one synodic month so lRest lies in
-            // 0..1 for dates after the reference.
+            // Days since the reference full moon, reduced to one synodic month; ModD keeps lRest
+            // in 0..1 for dates before the reference too.
             mondRest=ModD(fTage-firstMond,synodMond);
             lRest = mondRest/synodMond;
 
@@ -220,7 +220,7 @@ namespace Dorvilin
                 double noc = Math.Pow(10, streifenPotenz);
                 double radius = 1, altY = radius, addSum = 0;
                 double width=radius / noc;
-                for (double percount = 0; percount < noc; percount++)
+                for (double percount = 1; percount <= noc; percount++)
                 {
                     double curX = percount * width;
                     double curY = System.Math.Sqrt(radius * radius - curX * curX);
