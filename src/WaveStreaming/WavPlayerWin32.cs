@@ -10,7 +10,7 @@ namespace WaveStreaming
     /// <summary>
     /// Plays WAV files or in-memory WAV images through winmm.
     /// </summary>
-    class WavPlayerWin32
+    public class WavPlayerWin32
     {
         [DllImport("winmm.dll", SetLastError = true)]
         static extern bool PlaySound(
@@ -54,20 +54,20 @@ namespace WaveStreaming
 
         public void PlayStream(byte[] waveData)
         {
-            // The handle is allocated as a normal, not pinned, handle, and it is freed right after
-            // an asynchronous start, so the buffer may move while playing.
-            GCHandle pinnedWaveData = GCHandle.Alloc(waveData);
+            // The pinned handle keeps the buffer in place; playback is synchronous, so the handle
+            // is freed only after the sound has ended.
+            GCHandle pinnedWaveData = GCHandle.Alloc(waveData, GCHandleType.Pinned);
             IntPtr pwsound = Marshal.UnsafeAddrOfPinnedArrayElement(waveData, 0);
             // The byte array must hold a complete WAV file including headers, because SND_MEMORY
             // treats the pointer as a memory file.
-            sndPlaySound(pwsound, (Int32)SoundFlags.SND_ASYNC | (Int32)SoundFlags.SND_MEMORY);
+            sndPlaySound(pwsound, (Int32)SoundFlags.SND_SYNC | (Int32)SoundFlags.SND_MEMORY);
             
             pinnedWaveData.Free();
         }
 
         public void PlayStreamAsync(byte[] waveData)
         {
-            GCHandle pinnedWaveData = GCHandle.Alloc(waveData);
+            GCHandle pinnedWaveData = GCHandle.Alloc(waveData, GCHandleType.Pinned);
             IntPtr pwsound = Marshal.UnsafeAddrOfPinnedArrayElement(waveData, 0);
             sndPlaySound(pwsound, (Int32)SoundFlags.SND_ASYNC | (Int32)SoundFlags.SND_MEMORY);
            
@@ -76,7 +76,7 @@ namespace WaveStreaming
 
         public void LoopStream(byte[] waveData)
         {
-            GCHandle pinnedWaveData = GCHandle.Alloc(waveData);
+            GCHandle pinnedWaveData = GCHandle.Alloc(waveData, GCHandleType.Pinned);
             IntPtr pwsound = Marshal.UnsafeAddrOfPinnedArrayElement(waveData, 0);
             // SND_LOOP repeats until StopStream or another sound call replaces it.
             sndPlaySound(pwsound, (Int32)SoundFlags.SND_ASYNC | (Int32)SoundFlags.SND_MEMORY | (Int32)SoundFlags.SND_LOOP);
