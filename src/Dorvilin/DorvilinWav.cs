@@ -206,13 +206,12 @@ namespace Dorvilin
             double value;
             for (int i = 0; i < ChannelSize; i++)
             {
-                Channel ch = GetChannel(0);
-                Channel ch1 = GetChannel(1);
-                value =  Convert.ToDouble(ch.samples[i]) / Convert.ToDouble(MaxWaveFormValue); 
-                ch.samples[i] = Convert.ToInt32(Math.Round(((value * p0) + (value * value * p1) + (value * value * value * p2) + (value * value * value * value * p3) + (value * value * value * value * value * p4)) * MaxWaveFormValue));
-
-                value =  Convert.ToDouble(ch1.samples[i]) / Convert.ToDouble(MaxWaveFormValue); 
-                ch1.samples[i] = Convert.ToInt32(Math.Round(((value * p0) + (value * value * p1) + (value * value * value * p2) + (value * value * value * value * p3) + (value *value* value*value*value * p4)) * MaxWaveFormValue));
+                for (int c = 0; c < _formatChunk.numChannels; c++)
+                {
+                    Channel ch = GetChannel(c);
+                    value =  Convert.ToDouble(ch.samples[i]) / Convert.ToDouble(MaxWaveFormValue); 
+                    ch.samples[i] = Convert.ToInt32(Math.Round(((value * p0) + (value * value * p1) + (value * value * value * p2) + (value * value * value * value * p3) + (value * value * value * value * value * p4)) * MaxWaveFormValue));
+                }
             }
         }
 
@@ -301,8 +300,14 @@ namespace Dorvilin
             GenerateWaveData();
             FileStream fileStream = File.Open(filename, FileMode.Create);
             BinaryWriter binWriter = new BinaryWriter(fileStream);
-            binWriter.Write(_waveData);
-            binWriter.Close();
+            try
+            {
+                binWriter.Write(_waveData);
+            }
+            finally
+            {
+                binWriter.Close();
+            }
         }
 
         public Boolean LoadStream(string filename)
@@ -313,7 +318,7 @@ namespace Dorvilin
             byte[] bDataChunk;
             Boolean result = false;
 
-            FileStream fileStream = File.Open(filename, FileMode.Open);
+            FileStream fileStream = File.Open(filename, FileMode.Open, FileAccess.Read, FileShare.Read);
             BinaryReader binReader = new BinaryReader(fileStream);
 
             try
@@ -356,11 +361,15 @@ namespace Dorvilin
                     {
                         _extFormatChunk.size = 0;
                     }
+                    // Without an extension only the 16 PCM bytes of the fmt chunk are written back.
+                    if (_extFormatChunk.size == 0) _formatChunk.size = 16;
 
                     int dataIndex = SeekTo(_dataChunk.id, binReader);
 
                     binReader.Read(bDataChunk, 0, _dataChunk.formatSize);
                     _dataChunk.size = GetIntFromStream(ref bDataChunk, 4, 4);
+                    // Only the fmt and data chunks are written back, so other chunks leave the RIFF size.
+                    _riffChunk.size = _dataChunk.size + _formatChunk.formatSize + _riffChunk.formatSize + ((_extFormatChunk.size > 0) ? _extFormatChunk.formatSize : 0);
                     _dataChunk.content = new byte[_dataChunk.size];
                     binReader.BaseStream.Seek(dataIndex + _dataChunk.formatSize, SeekOrigin.Begin);
                     binReader.Read(_dataChunk.content, 0, _dataChunk.size);

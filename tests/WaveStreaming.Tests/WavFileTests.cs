@@ -55,6 +55,33 @@ namespace WaveStreaming.Tests
         }
 
         [Fact]
+        public void FileFromElsewhereIsSavedWithItsFormatAndDataOnly()
+        {
+            string path = Path.GetTempFileName();
+            NewWav(DorvilinWav.BitsPerSampleEnum.bd16, DorvilinWav.ChannelsEnum.twoChannels, 5, 1234).SaveStream(path);
+            byte[] canonical = File.ReadAllBytes(path);
+            // An 18-byte fmt chunk (cbSize 0) and a LIST chunk before the data, as other programs write them.
+            byte[] list = { 0, 0, (byte)'L', (byte)'I', (byte)'S', (byte)'T', 4, 0, 0, 0, (byte)'I', (byte)'N', (byte)'F', (byte)'O' };
+            byte[] file = new byte[canonical.Length + list.Length];
+            Array.Copy(canonical, file, 36);
+            Array.Copy(list, 0, file, 36, list.Length);
+            Array.Copy(canonical, 36, file, 36 + list.Length, canonical.Length - 36);
+            file[4] = (byte)(file.Length - 8);
+            file[16] = 18;
+            File.WriteAllBytes(path, file);
+
+            DorvilinWav read = new DorvilinWav();
+            using (FileStream otherReader = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.True(read.LoadStream(path));
+            }
+            read.SaveStream(path);
+
+            Assert.Equal(canonical, File.ReadAllBytes(path));
+            File.Delete(path);
+        }
+
+        [Fact]
         public void FilesThatAreNoWavAreRefused()
         {
             string path = Path.GetTempFileName();
@@ -111,6 +138,14 @@ namespace WaveStreaming.Tests
             wav.ProcessDistortion(1, 0, 1, 0, 0);
             Assert.InRange(wav.GetChannel(0).samples[0], 20479, 20481);
             Assert.InRange(wav.GetChannel(1).samples[9], -20481, -20479);
+
+            DorvilinWav mono = NewWav(DorvilinWav.BitsPerSampleEnum.bd16, DorvilinWav.ChannelsEnum.oneChannel, 10, 1000);
+            mono.ProcessDistortion(2, 0, 0, 0, 0);
+            Assert.Equal(2000, mono.GetChannel(0).samples[0]);
+            DorvilinWav four = NewWav(DorvilinWav.BitsPerSampleEnum.bd16, DorvilinWav.ChannelsEnum.fourChannels, 10, 0);
+            four.GetChannel(3).samples[0] = 1000;
+            four.ProcessDistortion(2, 0, 0, 0, 0);
+            Assert.Equal(2000, four.GetChannel(3).samples[0]);
 
             wav.GenerateSilence(2);
             Assert.Equal(88200, wav.ChannelSize);
