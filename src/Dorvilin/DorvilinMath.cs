@@ -65,7 +65,7 @@ namespace Dorvilin
         /// <returns>ggt(z,n)</returns>
         public static int Ggt(int z,int n)
         {
-            int rest=1;
+            int rest=z;
 
             while(Math.Abs(n)>0)
             {
