@@ -12,6 +12,9 @@ namespace WaveStreaming
     /// </summary>
     public class WavPlayerWin32
     {
+        // Buffer of the asynchronous sound; it stays pinned until StopStream or the next sound.
+        GCHandle _pinnedWaveData;
+
         [DllImport("winmm.dll", SetLastError = true)]
         static extern bool PlaySound(
             string pszSound, IntPtr hMod, SoundFlags sf);
@@ -49,6 +52,7 @@ namespace WaveStreaming
             catch
             {
                 Int32 e=Marshal.GetLastWin32Error();
+                throw;
             }
         }
 
@@ -71,7 +75,7 @@ namespace WaveStreaming
             IntPtr pwsound = Marshal.UnsafeAddrOfPinnedArrayElement(waveData, 0);
             sndPlaySound(pwsound, (Int32)SoundFlags.SND_ASYNC | (Int32)SoundFlags.SND_MEMORY);
            
-            pinnedWaveData.Free();
+            KeepPinned(pinnedWaveData);
         }
 
         public void LoopStream(byte[] waveData)
@@ -81,7 +85,7 @@ namespace WaveStreaming
             // SND_LOOP repeats until StopStream or another sound call replaces it.
             sndPlaySound(pwsound, (Int32)SoundFlags.SND_ASYNC | (Int32)SoundFlags.SND_MEMORY | (Int32)SoundFlags.SND_LOOP);
            
-            pinnedWaveData.Free();
+            KeepPinned(pinnedWaveData);
         }
 
 
@@ -89,6 +93,16 @@ namespace WaveStreaming
         {
             // A null sound name stops the sound currently playing.
             PlaySound(null, IntPtr.Zero, SoundFlags.SND_SYNC); // STOP
+            KeepPinned(new GCHandle());
+        }
+
+        /// <summary>
+        /// The new sound has replaced the previous one, whose buffer may move again.
+        /// </summary>
+        void KeepPinned(GCHandle pinnedWaveData)
+        {
+            if (_pinnedWaveData.IsAllocated) _pinnedWaveData.Free();
+            _pinnedWaveData = pinnedWaveData;
         }
     }
 
