@@ -7,7 +7,7 @@ namespace Dorvilin
     public class DorvilinWav
     {
         private const int WaveFormatPcm = 0x01;
-        private const int WaveFormatIeeFloat = 0x03;
+        private const int WaveFormatIeeeFloat = 0x03;
         private const int WaveFormatAlaw = 0x06;
         private const int WaveFormatMulaw = 0x07;
         private const int WaveFormatExtensible = 0xFFFE;
@@ -267,7 +267,6 @@ namespace Dorvilin
         {
             int i;
             Channel ch = GetChannel(channel);
-            int s = ChannelSize;
 
             for (i = 0; i < samples; i++)
             {
@@ -355,7 +354,7 @@ namespace Dorvilin
                         _extFormatChunk.size = GetIntFromStream(ref bExtFormatChunk, 0, 2);
                         _extFormatChunk.validBitsPerSample = GetIntFromStream(ref bExtFormatChunk, 2, 2);
                         _extFormatChunk.channelMask = GetIntFromStream(ref bExtFormatChunk, 4, 4);
-                        _extFormatChunk.subFormatChannelMask = GetBytesFromStream(ref bExtFormatChunk, 8, 16);
+                        _extFormatChunk.subFormat = GetBytesFromStream(ref bExtFormatChunk, 8, 16);
                     }
                     else
                     {
@@ -457,7 +456,7 @@ namespace Dorvilin
                 _formatChunk.size = 16 + _extFormatChunk.formatSize;
                 _riffChunk.size = _riffChunk.size + _extFormatChunk.formatSize;
                 _extFormatChunk.size = 22;
-                _extFormatChunk.subFormatChannelMask = new byte[] { 0x01, 0x00, 0x00, 0x00, 0x00, 0x00,0x10, 0x00, 0x80, 0x00, 0x00, 0xAA, 0x00, 0x38, 0x9B, 0x71 };
+                _extFormatChunk.subFormat = new byte[] { 0x01, 0x00, 0x00, 0x00, 0x00, 0x00,0x10, 0x00, 0x80, 0x00, 0x00, 0xAA, 0x00, 0x38, 0x9B, 0x71 };
             }
             else
             {
@@ -543,7 +542,7 @@ namespace Dorvilin
                 SetBytesToStream(ref _waveData, ref index, 2, _extFormatChunk.size);
                 SetBytesToStream(ref _waveData, ref index, 2, _extFormatChunk.validBitsPerSample);
                 SetBytesToStream(ref _waveData, ref index, 4, _extFormatChunk.channelMask);
-                SetBytesToStream(ref _waveData, ref index, 16, _extFormatChunk.subFormatChannelMask);
+                SetBytesToStream(ref _waveData, ref index, 16, _extFormatChunk.subFormat);
             }
             
             //[Data Subchunk ("data" + 4 (Größe) + Daten)
@@ -616,13 +615,13 @@ namespace Dorvilin
             _dataChunk.content = new byte[_dataChunk.size];
 
             int index = 0;
-            int byteRate = _formatChunk.BytesPerSample;
+            int bytesPerSample = _formatChunk.BytesPerSample;
             
             if (NumberOfChannels == ChannelsEnum.oneChannel)
             {
                 for (int i = 0; i < ChannelSize; i++)
                 {
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch0.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch0.samples[i]));
                 }
             }
 
@@ -630,8 +629,8 @@ namespace Dorvilin
             {
                 for (int i = 0; i < ChannelSize; i++)
                 {
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch0.samples[i]));
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch1.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch0.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch1.samples[i]));
                 }
             }
 
@@ -639,9 +638,9 @@ namespace Dorvilin
             {
                 for (int i = 0; i < ChannelSize; i++)
                 {
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch0.samples[i]));
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch1.samples[i]));
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch2.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch0.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch1.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch2.samples[i]));
                 }
             }
 
@@ -649,10 +648,10 @@ namespace Dorvilin
             {
                 for (int i = 0; i < ChannelSize; i++)
                 {
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch0.samples[i]));
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch1.samples[i]));
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch2.samples[i]));
-                    SetBytesToStream(ref _dataChunk.content, ref index, byteRate, ConvertSampleToWaveFormValue(_ch3.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch0.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch1.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch2.samples[i]));
+                    SetBytesToStream(ref _dataChunk.content, ref index, bytesPerSample, ConvertSampleToWaveFormValue(_ch3.samples[i]));
                 }
             }
         }
@@ -665,14 +664,14 @@ namespace Dorvilin
             _ch3 = new Channel(ChannelSize);
 
             int index = 0;
-            int byteRate = _formatChunk.BytesPerSample;
+            int bytesPerSample = _formatChunk.BytesPerSample;
 
             if (NumberOfChannels == ChannelsEnum.oneChannel)
             {
                 for (int i = 0; i < ChannelSize; i++)
                 {
-                    _ch0.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
+                    _ch0.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
                 }
             }
 
@@ -680,10 +679,10 @@ namespace Dorvilin
             {
                 for (int i = 0; i < ChannelSize; i++)
                 {
-                    _ch0.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
-                    _ch1.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
+                    _ch0.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
+                    _ch1.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
                 }
             }
 
@@ -691,12 +690,12 @@ namespace Dorvilin
             {
                 for (int i = 0; i < ChannelSize; i++)
                 {
-                    _ch0.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
-                    _ch1.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
-                    _ch2.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
+                    _ch0.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
+                    _ch1.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
+                    _ch2.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
                 }
             }
 
@@ -704,14 +703,14 @@ namespace Dorvilin
             {
                 for (int i = 0; i < ChannelSize; i++)
                 {
-                    _ch0.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
-                    _ch1.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
-                    _ch2.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
-                    _ch3.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, byteRate));
-                    index = index + byteRate;
+                    _ch0.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
+                    _ch1.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
+                    _ch2.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
+                    _ch3.samples[i] = ConvertWaveFormValueToSample(GetIntFromStream(ref _dataChunk.content, index, bytesPerSample));
+                    index = index + bytesPerSample;
                 }
             }
         }
