@@ -105,7 +105,7 @@ namespace Dorvilin
         public static double BerechneMondphase(DateTime datum)
         {
             double lRest;
-            float fEgal;
+            float fPhase;
             double fTage=datum.ToOADate();
             double mondRest;
 
@@ -116,9 +116,9 @@ namespace Dorvilin
 
             // Maps the month fraction onto a cosine curve: lRest 0 gives 0.5, lRest 0.5 gives 0 or
             // 1, so the result rises from new moon toward full moon.
-            fEgal = (lRest<0.5)?1f-(0.5f+(float)((Math.Sin(lRest*DorvilinMath.Pid+DorvilinMath.Pih)+1)/4)):0.5f+(float)((Math.Sin(lRest*DorvilinMath.Pid+DorvilinMath.Pih)+1)/4);
+            fPhase = (lRest<0.5)?1f-(0.5f+(float)((Math.Sin(lRest*DorvilinMath.Pid+DorvilinMath.Pih)+1)/4)):0.5f+(float)((Math.Sin(lRest*DorvilinMath.Pid+DorvilinMath.Pih)+1)/4);
 
-            return fEgal;
+            return fPhase;
         }
 
 
@@ -155,8 +155,7 @@ namespace Dorvilin
         /// </summary>
         public static double IntegrationFunc(double x)
         {
-            double y=1/x;
-            return y;
+            return 1/x;
         }
 
 
@@ -169,22 +168,22 @@ namespace Dorvilin
             double h = (b - a) / n;
             double additionSimpson = 0,additionTrapez=0;
             double z = IntegrationFunc(a);
-            double zAlt=0,x=0;
+            double zNext=0,x=0;
             double fluss = 1.0;
 
             for (int i = 0; i < n; ++i)
             {
                 x=a+i*h;
-                zAlt = IntegrationFunc(x + h);
+                zNext = IntegrationFunc(x + h);
 
                 // Near-zero values cannot form a ratio, so they are treated as smooth.
-                if (IsNearZero(z) || IsNearZero(zAlt))
+                if (IsNearZero(z) || IsNearZero(zNext))
                 {
                     fluss = 1.0;
                 }
                 else
                 {
-                        fluss=Math.Abs(zAlt/z);
+                        fluss=Math.Abs(zNext/z);
                 }
                 if(fluss > 2 || fluss < 0.5)
                 {
@@ -195,15 +194,14 @@ namespace Dorvilin
                 else
                 {
                                 additionSimpson += h * IntegrationFunc(x + h * 0.5f);
-                                additionTrapez += h * (z + zAlt) * 0.5f;
+                                additionTrapez += h * (z + zNext) * 0.5f;
                 }
 
-                z = zAlt;
+                z = zNext;
             }//for
 
             // Simpson's rule written as (2*midpoint + trapezoid)/3.
-            double returnValue=((2.0 * additionSimpson + additionTrapez) / 3.0); 
-            return returnValue;
+            return (2.0 * additionSimpson + additionTrapez) / 3.0;
         }
 
         #endregion Simpson
@@ -249,7 +247,7 @@ namespace Dorvilin
                 sum+=(sgn*Math.Sin(ungerade*argument))/(ungerade*ungerade);
             }
 
-            return sum*8/(Math.PI*Math.PI);
+            return sum*8/Pisq;
         }
 
         public static double TriDutyCycle(double argument, double dutycycle, int noc)
