@@ -195,11 +195,11 @@ namespace WaveStreaming
             // The number of sines grows with the square root of the centre frequency. Example: at
             // 1000 Hz, n = 32.
             int n = Convert.ToInt32(Math.Sqrt(frequency));
-            double pi = 2 * Math.PI;
+            double twoPi = 2 * Math.PI;
             // Dividing by 2 * sqrt(n) keeps the sum of n sines with random phases near the
             // requested level as n changes.
-            double f = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20) / (2 * Math.Sqrt(n));
-            double alpha = pi / _wav.SampleRateValue;
+            double amplitude = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20) / (2 * Math.Sqrt(n));
+            double alpha = twoPi / _wav.SampleRateValue;
             // Band edges are one sixth of an octave each side of the centre. Example: 1000 Hz
             // spans about 890.9 to 1122.5 Hz, so delta_f is about 7.2 Hz when n = 32.
             double f_u = frequency / Math.Pow(2, (1d / 6d));
@@ -213,11 +213,11 @@ namespace WaveStreaming
 
             for (int i = 0; i < n; i++)
             {
-                // Phases fall in [0, 2 * pi), since the local variable pi holds 2 * Math.PI.
+                // Phases fall in [0, 2 * pi).
                 // Separate phase sets make the left and right channels differ while keeping the
                 // same spectrum.
-                shift1[i] = rand.NextDouble() * pi;
-                shift2[i] = rand.NextDouble() * pi;
+                shift1[i] = rand.NextDouble() * twoPi;
+                shift2[i] = rand.NextDouble() * twoPi;
             }
 
             Channel leftChannel;
@@ -234,7 +234,7 @@ namespace WaveStreaming
                         x += Math.Sin(alpha * xf * i + shift1[j]);
                         xf += delta_f;
                     }
-                    leftChannel.samples[i] = Convert.ToInt32(Math.Round(x * f));
+                    leftChannel.samples[i] = Convert.ToInt32(Math.Round(x * amplitude));
                 }
                 _wav.ProcessFadeInOut(fadeTime, channel);
             }
@@ -258,8 +258,8 @@ namespace WaveStreaming
                         xf += delta_f;
                     }
 
-                    leftChannel.samples[i] = Convert.ToInt32(Math.Round(t1 * f));
-                    rightChannel.samples[i] = Convert.ToInt32(Math.Round(t2 * f));
+                    leftChannel.samples[i] = Convert.ToInt32(Math.Round(t1 * amplitude));
+                    rightChannel.samples[i] = Convert.ToInt32(Math.Round(t2 * amplitude));
                 }
                 _wav.ProcessFadeInOut(fadeTime, 0);
                 _wav.ProcessFadeInOut(fadeTime, 1);
@@ -318,7 +318,7 @@ namespace WaveStreaming
 
         public void GenerateTriangle(double frequency, double dB, int channel)
         {
-            double lr = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
+            double amplitude = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
             double argument = 2.0 * Math.PI * frequency / _wav.SampleRateValue;
             // Integer division bounds the value passed to Tri. Example: 44100 Hz and 1000 Hz give
             // (22 - 1) / 2 = 10.
@@ -332,7 +332,7 @@ namespace WaveStreaming
                 leftChannel = channel < 0 ? _wav.GetChannel(0) : _wav.GetChannel(channel);
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.Tri(argument * i, n);
+                    t = amplitude * DorvilinMath.Tri(argument * i, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                 }
             }
@@ -345,7 +345,7 @@ namespace WaveStreaming
 
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.Tri(argument * i, n);
+                    t = amplitude * DorvilinMath.Tri(argument * i, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
 
                     rightChannel.samples[i] = leftChannel.samples[i];
@@ -355,7 +355,7 @@ namespace WaveStreaming
 
         public void GenerateTriangle(double frequency, double duty, double dB, int channel)
         {
-            double lr = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
+            double amplitude = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
             double argument = 2.0 * Math.PI * frequency / _wav.SampleRateValue;
             // Convert.ToInt32 rounds the frequency, and integer division then truncates. Example:
             // 44100 Hz and 1000 Hz give 22.
@@ -369,7 +369,7 @@ namespace WaveStreaming
                 leftChannel = channel < 0 ? _wav.GetChannel(0) : _wav.GetChannel(channel);
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.TriDutyCycle(argument * i, duty, n);
+                    t = amplitude * DorvilinMath.TriDutyCycle(argument * i, duty, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                 }
             }
@@ -382,7 +382,7 @@ namespace WaveStreaming
 
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.TriDutyCycle(argument * i, duty, n);
+                    t = amplitude * DorvilinMath.TriDutyCycle(argument * i, duty, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
 
                     rightChannel.samples[i] = leftChannel.samples[i];
@@ -396,7 +396,7 @@ namespace WaveStreaming
         /// </summary>
         public void GenerateTriangleGeometric(double frequency, double duty, double dB, int channel)
         {
-            double lr = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
+            double amplitude = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
             double td = duty / 100d;
             double n = _wav.SampleRateValue / frequency;
             // ahigh is the rising part of a period in samples, and alow is half of the falling
@@ -406,9 +406,9 @@ namespace WaveStreaming
             double alow = n * (1 - td) / 2;
             double half = n / 2;
             double whole = ahigh+ 2 * alow;
-            double period = (double)_wav.SampleRateValue / frequency;
-            double incr = lr / ahigh;
-            double decr = -lr / alow;
+            double period = _wav.SampleRateValue / frequency;
+            double incr = amplitude / ahigh;
+            double decr = -amplitude / alow;
             double increment = incr;
 
             double value = 0;
@@ -445,19 +445,19 @@ namespace WaveStreaming
                     {
                         section = 3;
                         increment = incr;
-                        value = -2*lr/td;
+                        value = -2*amplitude/td;
                     }
                     if (p > half && section == 1)
                     {
                         section = 2;
                         increment = decr;
-                        value = lr/(1 - td);
+                        value = amplitude/(1 - td);
                     }
                     if (p > ahigh && section == 0)
                     {
                         section = 1;
                         increment = decr;
-                        value = lr/(1 - td);
+                        value = amplitude/(1 - td);
                     }
                     t = value + part * increment;
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
@@ -487,19 +487,19 @@ namespace WaveStreaming
                     {
                         section = 3;
                         increment = incr;
-                        value = -2 * lr / td;
+                        value = -2 * amplitude / td;
                     }
                     if (p > half && section == 1)
                     {
                         section = 2;
                         increment = decr;
-                        value = lr / (1 - td);
+                        value = amplitude / (1 - td);
                     }
                     if (p > ahigh && section == 0)
                     {
                         section = 1;
                         increment = decr;
-                        value = lr / (1 - td);
+                        value = amplitude / (1 - td);
                     }
                     t = value + part * increment;
 
@@ -511,7 +511,7 @@ namespace WaveStreaming
 
         public void GenerateSquare(double frequency, double dB, int channel)
         {
-            double lr = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
+            double amplitude = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
             double argument = 2.0 * Math.PI * frequency / _wav.SampleRateValue;
             // Example: 44100 Hz and 1000 Hz give (1 + 22) / 2 = 11.
             int n = (1 + _wav.SampleRateValue / 2 / Convert.ToInt32(frequency)) / 2;
@@ -524,7 +524,7 @@ namespace WaveStreaming
                 leftChannel = channel < 0 ? _wav.GetChannel(0) : _wav.GetChannel(channel);
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.Square(argument * i, n);
+                    t = amplitude * DorvilinMath.Square(argument * i, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                 }
             }
@@ -537,7 +537,7 @@ namespace WaveStreaming
 
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.Square(argument * i, n);
+                    t = amplitude * DorvilinMath.Square(argument * i, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                     rightChannel.samples[i] = leftChannel.samples[i];
                 }
@@ -546,7 +546,7 @@ namespace WaveStreaming
 
         public void GenerateSquare(double frequency, double duty, double dB, int channel)
         {
-            double lr = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
+            double amplitude = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
             double argument = 2.0 * Math.PI * frequency / _wav.SampleRateValue;
             int n = _wav.SampleRateValue / 2 / Convert.ToInt32(frequency);
 
@@ -558,7 +558,7 @@ namespace WaveStreaming
                 leftChannel = channel < 0 ? _wav.GetChannel(0) : _wav.GetChannel(channel);
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.SquareDutyCycle(argument * i, duty, n);
+                    t = amplitude * DorvilinMath.SquareDutyCycle(argument * i, duty, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                 }
             }
@@ -571,7 +571,7 @@ namespace WaveStreaming
 
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.SquareDutyCycle(argument * i, duty, n);
+                    t = amplitude * DorvilinMath.SquareDutyCycle(argument * i, duty, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                     rightChannel.samples[i] = leftChannel.samples[i];
                 }
@@ -585,7 +585,7 @@ namespace WaveStreaming
         public void GenerateSquareGeometric(double frequency, double duty, double dB, int channel)
         {
             int amplitude = Convert.ToInt32(Math.Round(_wav.MaxWaveFormValue * Math.Pow(10, dB / 20)));
-            double period = (double)_wav.SampleRateValue / (double)frequency;
+            double period = _wav.SampleRateValue / frequency;
             double dpart = duty / 100d;
             double part = period * dpart;
             int count = 0;
@@ -642,7 +642,7 @@ namespace WaveStreaming
 
         public void GenerateSawTooth1(double frequency, double dB, int channel)
         {
-            double lr = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
+            double amplitude = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
             double argument = 2.0 * Math.PI * frequency / _wav.SampleRateValue;
             int n = _wav.SampleRateValue / 2 / Convert.ToInt32(frequency);
 
@@ -654,7 +654,7 @@ namespace WaveStreaming
                 leftChannel = channel < 0 ? _wav.GetChannel(0) : _wav.GetChannel(channel);
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.Saw1(argument * i, n);
+                    t = amplitude * DorvilinMath.Saw1(argument * i, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                 }
             }
@@ -667,7 +667,7 @@ namespace WaveStreaming
 
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.Saw1(argument * i, n);
+                    t = amplitude * DorvilinMath.Saw1(argument * i, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                     rightChannel.samples[i] = leftChannel.samples[i];
                 }
@@ -682,7 +682,7 @@ namespace WaveStreaming
         public void GenerateSawTooth1Geometric(double frequency, double dB, int channel)
         {
             int amplitude = Convert.ToInt32(Math.Round(_wav.MaxWaveFormValue * Math.Pow(10, dB / 20)));
-            double period = (double)_wav.SampleRateValue / (double)frequency;
+            double period = _wav.SampleRateValue / frequency;
             double half = period / 2d;
             double part = amplitude / half;
             int count = 0;
@@ -729,7 +729,7 @@ namespace WaveStreaming
 
         public void GenerateSawTooth2(double frequency, double dB, int channel)
         {
-            double lr = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
+            double amplitude = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
             double argument = 2.0 * Math.PI * frequency / _wav.SampleRateValue;
             int n = _wav.SampleRateValue / 2 / Convert.ToInt32(frequency);
 
@@ -741,7 +741,7 @@ namespace WaveStreaming
                 leftChannel = channel < 0 ? _wav.GetChannel(0) : _wav.GetChannel(channel);
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.Saw2(argument * i, n);
+                    t = amplitude * DorvilinMath.Saw2(argument * i, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                 }
             }
@@ -754,7 +754,7 @@ namespace WaveStreaming
 
                 for (int i = 0; i < _wav.ChannelSize; i++)
                 {
-                    t = lr * DorvilinMath.Saw2(argument * i, n);
+                    t = amplitude * DorvilinMath.Saw2(argument * i, n);
                     leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                     rightChannel.samples[i] = leftChannel.samples[i];
                 }
@@ -768,7 +768,7 @@ namespace WaveStreaming
         public void GenerateSawTooth2Geometric(double frequency, double dB, int channel)
         {
             int amplitude = Convert.ToInt32(Math.Round(_wav.MaxWaveFormValue * Math.Pow(10, dB / 20)));
-            double period = (double)_wav.SampleRateValue / (double)frequency;
+            double period = _wav.SampleRateValue / frequency;
             double half = period / 2d;
             double part = amplitude / half;
             int count = 0;
@@ -820,15 +820,15 @@ namespace WaveStreaming
         public void GenerateDiracGeometric(double dB, int channel)
         {
             int amplitude = Convert.ToInt32(Math.Round(_wav.MaxWaveFormValue * Math.Pow(10, dB / 20)));
-            int dpos = _wav.ChannelSize / 4;
-            int ppos = 3 * dpos;
+            int positiveIndex = _wav.ChannelSize / 4;
+            int negativeIndex = 3 * positiveIndex;
             Channel leftChannel;
 
             if (Wave.NumberOfChannels == DorvilinWav.ChannelsEnum.oneChannel || channel >= 0)
             {
                 leftChannel = channel < 0 ? _wav.GetChannel(0) : _wav.GetChannel(channel);
-                leftChannel.samples[dpos] = amplitude;
-                leftChannel.samples[ppos] = -amplitude;
+                leftChannel.samples[positiveIndex] = amplitude;
+                leftChannel.samples[negativeIndex] = -amplitude;
             }
             else
             {
@@ -837,10 +837,10 @@ namespace WaveStreaming
                 leftChannel = _wav.GetChannel(0);
                 rightChannel = _wav.GetChannel(1);
 
-                leftChannel.samples[dpos] = amplitude;
-                leftChannel.samples[ppos] = -amplitude;
-                rightChannel.samples[dpos] = amplitude;
-                rightChannel.samples[ppos] = -amplitude;
+                leftChannel.samples[positiveIndex] = amplitude;
+                leftChannel.samples[negativeIndex] = -amplitude;
+                rightChannel.samples[positiveIndex] = amplitude;
+                rightChannel.samples[negativeIndex] = -amplitude;
             }
         }
 
@@ -857,8 +857,8 @@ namespace WaveStreaming
 
         public void GenerateSweepSine(SweepData sweepData, double dB, int channel)
         {
-            double sawArgument1 = 2 * Math.PI / _wav.SampleRateValue;
-            double lr = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
+            double argumentPerHertz = 2 * Math.PI / _wav.SampleRateValue;
+            double amplitude = _wav.MaxWaveFormValue * Math.Pow(10, dB / 20);
             // Phase is frequency(i) times i, so the instantaneous frequency is start + 2 *
             // deltaFrequency * i. Halving the step makes it reach the stop frequency on the last
             // sample. Example: 20 to 20020 Hz over 88200 samples gives deltaFrequency = 20000 /
@@ -867,8 +867,8 @@ namespace WaveStreaming
             // Exponential sweep rate per sample, in octaves. LimitFrequency in Initialize keeps
             // startFrequency at 1 or more, so the division and the log stay finite. Example: 20 to
             // 20000 Hz over 88200 samples gives log2(20000.1 / 20) / 88200, about 1.13e-4.
-            double worker = Math.Log((sweepData.stopFrequency+0.1) / sweepData.startFrequency) / (Math.Log(2) * _wav.ChannelSize);
-            double worker2 = worker * Math.Log(2);
+            double octavesPerSample = Math.Log((sweepData.stopFrequency+0.1) / sweepData.startFrequency) / (Math.Log(2) * _wav.ChannelSize);
+            double logRatePerSample = octavesPerSample * Math.Log(2);
 
             if (Wave.NumberOfChannels == DorvilinWav.ChannelsEnum.oneChannel || channel >= 0)
             {
@@ -878,7 +878,7 @@ namespace WaveStreaming
                     for (int i = 0; i < _wav.ChannelSize; i++)
                     {
                         double frequency = sweepData.startFrequency + deltaFrequency * i;
-                        double t = lr * Math.Sin(sawArgument1 * frequency * i);
+                        double t = amplitude * Math.Sin(argumentPerHertz * frequency * i);
                         leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                     }
                 }
@@ -887,11 +887,11 @@ namespace WaveStreaming
                     for (int i = 0; i < _wav.ChannelSize; i++)
                     {
                         // This is the phase integral of an exponential sweep, f0 * (2^(k*i) - 1),
-                        // not the instantaneous frequency. Dividing by worker2 (k * ln 2) below
-                        // completes 2 * pi * f0 * (2^(k*i) - 1) / (fs * k * ln 2), so the phase
-                        // starts at 0.
-                        double frequency = sweepData.startFrequency * ((-1) + Math.Pow(2, worker * i));
-                        double t = lr * Math.Sin((sawArgument1 * frequency) / (worker2));
+                        // not the instantaneous frequency. Dividing by logRatePerSample (k * ln 2)
+                        // below completes 2 * pi * f0 * (2^(k*i) - 1) / (fs * k * ln 2), so the
+                        // phase starts at 0.
+                        double frequency = sweepData.startFrequency * ((-1) + Math.Pow(2, octavesPerSample * i));
+                        double t = amplitude * Math.Sin((argumentPerHertz * frequency) / (logRatePerSample));
                         leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                     }
                 }
@@ -904,7 +904,7 @@ namespace WaveStreaming
                     for (int i = 0; i < _wav.ChannelSize; i++)
                     {
                         double frequency = sweepData.startFrequency + deltaFrequency * i;
-                        double t = lr * Math.Sin(sawArgument1 * frequency * i);
+                        double t = amplitude * Math.Sin(argumentPerHertz * frequency * i);
                         leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                         rightChannel.samples[i] = leftChannel.samples[i];
                     }
@@ -913,8 +913,8 @@ namespace WaveStreaming
                 {
                     for (int i = 0; i < _wav.ChannelSize; i++)
                     {
-                        double frequency = sweepData.startFrequency * ((-1) + Math.Pow(2, worker * i));
-                        double t = lr * Math.Sin((sawArgument1 * frequency) / worker2);
+                        double frequency = sweepData.startFrequency * ((-1) + Math.Pow(2, octavesPerSample * i));
+                        double t = amplitude * Math.Sin((argumentPerHertz * frequency) / logRatePerSample);
                         leftChannel.samples[i] = Convert.ToInt32(Math.Round(t));
                         rightChannel.samples[i] = leftChannel.samples[i];
                     }
@@ -1072,7 +1072,7 @@ namespace WaveStreaming
             if (notExactFrequencyAllowed && dfrequency < 15000)
             {
                 double tempSampleRate = Convert.ToDouble(Wave.SampleRateValue);
-                double sRatedfrequency = tempSampleRate * 10d / dfrequency;
+                double samplesPerPeriod = tempSampleRate * 10d / dfrequency;
                 int count = 0;
                 int samples = 0;
                 double tempfrequency = 0d;
@@ -1083,7 +1083,7 @@ namespace WaveStreaming
                 do
                 {
                     count++;
-                    samples = Convert.ToInt32(Math.Round(count * sRatedfrequency));
+                    samples = Convert.ToInt32(Math.Round(count * samplesPerPeriod));
                     tempfrequency = tempSampleRate / samples * count;
                 }
                 while (count <= 300 && Math.Abs(tempfrequency - frequency) > 0.025);
@@ -1111,10 +1111,10 @@ namespace WaveStreaming
         /// </summary>
         int LimitFrequency(int frequency)
         {
-            int limittedFrequency = frequency;
-            if (limittedFrequency < 1) limittedFrequency = 1;
-            if (limittedFrequency > Wave.SampleRateValue / 2) limittedFrequency = Wave.SampleRateValue / 2;
-            return limittedFrequency;
+            int limitedFrequency = frequency;
+            if (limitedFrequency < 1) limitedFrequency = 1;
+            if (limitedFrequency > Wave.SampleRateValue / 2) limitedFrequency = Wave.SampleRateValue / 2;
+            return limitedFrequency;
         }
     }
 }
