@@ -4,7 +4,7 @@
  * far as such a machine allows. What it is given to play is written to the file named by the
  * environment variable WINMM_STANDIN_WAV (default winmm-standin.wav in the current folder), and
  * each call prints one line on standard error. src/WaveStreaming.csproj builds it off Windows into
- * libwinmm.so, and WaveStreaming.dll.config maps winmm.dll and Winmm.dll to it under Mono.
+ * libwinmm.so, and WaveStreaming.dll.config maps winmm.dll to it under Mono.
  */
 #include <stdio.h>
 #include <stdlib.h>

@@ -20,7 +20,7 @@ namespace WaveStreaming
             string pszSound, IntPtr hMod, SoundFlags sf);
 
 
-        [DllImport("Winmm.dll")]
+        [DllImport("winmm.dll")]
         extern static Int32 sndPlaySound(IntPtr Ptr, Int32 fuSound);
         
         /// <summary>
